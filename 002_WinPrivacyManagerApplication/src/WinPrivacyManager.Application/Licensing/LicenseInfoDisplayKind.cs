@@ -1,0 +1,12 @@
+namespace WinPrivacyManager.Application.Licensing;
+
+public enum LicenseInfoDisplayKind
+{
+    NotActivated,
+
+    ValidUntil,
+
+    Valid,
+
+    Invalid
+}

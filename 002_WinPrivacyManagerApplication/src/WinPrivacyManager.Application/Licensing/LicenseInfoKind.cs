@@ -1,0 +1,14 @@
+namespace WinPrivacyManager.Application.Licensing;
+
+public enum LicenseInfoKind
+{
+    NotActivated,
+
+    Valid,
+
+    Invalid,
+
+    Offline,
+
+    NotConfigured
+}

@@ -1,0 +1,22 @@
+namespace WinPrivacyManager.Application.Licensing;
+
+public enum LicenseStatus
+{
+    Unknown,
+
+    Activated,
+
+    Active,
+
+    Expired,
+
+    NotFound,
+
+    WrongProduct,
+
+    WrongMachine,
+
+    NotActivated,
+
+    VersionNotLicensed,
+}

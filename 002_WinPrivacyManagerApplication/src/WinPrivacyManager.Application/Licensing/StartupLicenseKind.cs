@@ -1,0 +1,14 @@
+namespace WinPrivacyManager.Application.Licensing;
+
+public enum StartupLicenseKind
+{
+    Valid,
+
+    ValidOfflineGrace,
+
+    ActivationRequired,
+
+    DiscountAndActivationRequired,
+
+    NotConfigured
+}

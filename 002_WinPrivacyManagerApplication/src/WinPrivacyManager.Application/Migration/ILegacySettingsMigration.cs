@@ -1,0 +1,6 @@
+namespace WinPrivacyManager.Application.Migration;
+
+public interface ILegacySettingsMigration
+{
+    LegacyMigrationResult Run();
+}

@@ -1,0 +1,14 @@
+namespace WinPrivacyManager.Application.Migration;
+
+public enum LegacyMigrationStatus
+{
+    AlreadyMigrated,
+
+    NoLegacyFile,
+
+    Migrated,
+
+    LegacyFileUnreadable,
+
+    Failed
+}

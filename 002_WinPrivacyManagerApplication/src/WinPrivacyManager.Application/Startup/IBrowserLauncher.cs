@@ -1,0 +1,6 @@
+namespace WinPrivacyManager.Application.Startup;
+
+public interface IBrowserLauncher
+{
+    void Open(string url);
+}

@@ -1,0 +1,12 @@
+namespace WinPrivacyManager.Application.Startup;
+
+public interface IStartupUi
+{
+    Task ShowUnsupportedWindowsAsync();
+
+    Task ShowAdministratorRequiredAsync();
+
+    Task ShowLicenseNotConfiguredAsync();
+
+    Task<bool> ShowActivationAsync();
+}

@@ -1,0 +1,6 @@
+namespace WinPrivacyManager.Application.Startup;
+
+public interface IWindowsEnvironment
+{
+    bool IsAdministrator();
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace WinPrivacyManager.Application.Updates;
+
+public interface IAppVersionProvider
+{
+    Version Current { get; }
+}

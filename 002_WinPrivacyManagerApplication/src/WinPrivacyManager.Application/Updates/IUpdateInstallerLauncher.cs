@@ -1,0 +1,6 @@
+namespace WinPrivacyManager.Application.Updates;
+
+public interface IUpdateInstallerLauncher
+{
+    void LaunchAndExit(string installerPath);
+}

@@ -1,0 +1,12 @@
+namespace WinPrivacyManager.Application.Updates;
+
+public enum UpdateDecision
+{
+    Install,
+
+    AlreadyCurrent,
+
+    MajorVersionBlocked,
+
+    Unknown
+}

@@ -1,0 +1,10 @@
+namespace WinPrivacyManager.Application.UseCases;
+
+public enum TweakOperation
+{
+    None,
+
+    Applied,
+
+    Reverted
+}

@@ -1,0 +1,3 @@
+namespace WinPrivacyManager.UI.ViewModels;
+
+public sealed record SettingsListItem(string Title, string Info);

@@ -1,0 +1,38 @@
+using Microsoft.Maui.Controls.Xaml;
+using WinPrivacyManager.UI.Pages;
+using WinPrivacyManager.UI.Services;
+
+namespace WinPrivacyManager.UI;
+
+[XamlProcessing(XamlInflator.SourceGen)]
+public partial class App : Microsoft.Maui.Controls.Application {
+    private readonly System.IServiceProvider _services;
+
+    public App(System.IServiceProvider services) {
+        System.ArgumentNullException.ThrowIfNull(services);
+        _services = services;
+        InitializeComponent();
+    }
+
+    protected override Microsoft.Maui.Controls.Window CreateWindow(Microsoft.Maui.IActivationState? activationState) {
+        var startupPage = (StartupPage)_services.GetService(typeof(StartupPage))!;
+        var window = new Microsoft.Maui.Controls.Window(startupPage) {
+            Title = Localization.UiTexts.AppTitle,
+            Width = 1100,
+            Height = 740,
+            MinimumWidth = 900,
+            MinimumHeight = 620,
+        };
+
+        System.EventHandler? onLoaded = null;
+        onLoaded = async (_, _) =>
+        {
+            startupPage.Loaded -= onLoaded;
+            var startupController = (AppStartupController)_services.GetService(typeof(AppStartupController))!;
+            await startupController.RunAsync(window).ConfigureAwait(true);
+        };
+        startupPage.Loaded += onLoaded;
+
+        return window;
+    }
+}
