@@ -1,5 +1,14 @@
 namespace WinPrivacyManager.Application.Licensing;
 
+public enum ActivationKind
+{
+    Success,
+    Rejected,        // the hub said invalid (MAX_DEVICES_REACHED, EXPIRED, REVOKED, NOT_FOUND, …)
+    Offline,         // transport / 5xx
+    NotConfigured,   // no endpoint/key in settings — cannot activate
+    InvalidInput,    // blank serial
+}
+
 /// <summary>
 /// Outcome of an online activation attempt.
 /// </summary>

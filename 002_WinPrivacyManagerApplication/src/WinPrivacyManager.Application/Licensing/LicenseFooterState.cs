@@ -29,6 +29,6 @@ public sealed record LicenseFooterState(LicenseFooterKind Kind, DateTime? ValidU
         bool expired = record.ExpiresAtUtc is { } expiry && expiry <= timeProvider.GetUtcNow();
         bool revoked = record.ValidationRevoked || expired;
 
-        return new LicenseFooterState(revoked ? LicenseFooterKind.Invalid : LicenseFooterKind.Valid, expiryLocal);
+        return new LicenseFooterState(revoked ? LicenseFooterKind.Invalid : LicenseFooterKind.Active, expiryLocal);
     }
 }

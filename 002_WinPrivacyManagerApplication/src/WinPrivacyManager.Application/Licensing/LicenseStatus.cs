@@ -19,4 +19,10 @@ public enum LicenseStatus
     NotActivated,
 
     VersionNotLicensed,
+
+    TrialExpired,
+
+    TrialExpiredWithDiscount,
+
+    Blocked,
 }

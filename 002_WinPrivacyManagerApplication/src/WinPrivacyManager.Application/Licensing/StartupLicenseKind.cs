@@ -6,6 +6,10 @@ public enum StartupLicenseKind
 
     ValidOfflineGrace,
 
+    InvalidNormal,             // hub explicitly revoked, no discount offer → info dialog
+
+    InvalidAndDiscountEligible,// hub explicitly revoked, terminal status → offer + info
+
     ActivationRequired,
 
     DiscountAndActivationRequired,

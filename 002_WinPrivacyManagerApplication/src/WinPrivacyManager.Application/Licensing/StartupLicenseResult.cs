@@ -6,7 +6,7 @@ namespace WinPrivacyManager.Application.Licensing;
 public sealed record StartupLicenseResult(
     StartupLicenseKind Kind,
     LicenseRecord? Record,
-    LicenseStatus? HubStatus)
+    LicenseStatus? HubStatus = null)
 {
-    public bool CanStart => Kind is StartupLicenseKind.StartAppliance or StartupLicenseKind.SilentStart;
+    public bool CanStart => Kind is StartupLicenseKind.Valid or StartupLicenseKind.ValidOfflineGrace;
 }

@@ -144,7 +144,7 @@ public sealed class StartupSequence : IDisposable
                 await _ui.ShowLicenseNotConfiguredAsync().ConfigureAwait(true);
                 return StartupResult.Exit(ExitCodeLicenseNotConfigured);
 
-            case StartupLicenseKind.DiscountAndActivationRequired:
+            case StartupLicenseKind.InvalidAndDiscountEligible:
                 // Das Startangebot im Browser anbieten, danach kann der Anwender
                 // den erworbenen Aktivierungscode eingeben.
                 _browser.Open(DiscountOfferUrl);

@@ -77,7 +77,7 @@ public sealed class TweakExecutor
         {
             var restored = target.Revert switch
             {
-                RevertMode.Default => TrySet(
+                RevertMode.SetDefault => TrySet(
                     target,
                     target.Default
                         ?? throw new InvalidOperationException(
@@ -85,7 +85,7 @@ public sealed class TweakExecutor
 
                 RevertMode.DeleteValue => TryDelete(target, ignoreMissingValue: false),
 
-                RevertMode.ReturnToDefaultVia => TryDelete(target, ignoreMissingValue: true),
+                RevertMode.DeleteValueIgnoreMissing => TryDelete(target, ignoreMissingValue: true),
 
                 _ => throw new ArgumentOutOfRangeException(
                     nameof(tweak),
