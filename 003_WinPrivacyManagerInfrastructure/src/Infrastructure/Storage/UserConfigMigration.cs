@@ -40,14 +40,14 @@ public sealed class UserConfigMigration : ILegacySettingsMigration
             // Genau einmal: der Marker ist die einzige Wahrheit.
             if (File.Exists(_paths.MigrationMarkerFile))
             {
-                return new LegacyMigrationResult(LegacyMigrationStatus.Skipped, 0, null, null, null);
+                return new LegacyMigrationResult(LegacyMigrationStatus.AlreadyMigrated, 0, null, null, null);
             }
 
             IReadOnlyList<string> candidates = FindCandidates();
             if (candidates.Count == 0)
             {
                 WriteMarker(source: null, imported: 0);
-                return new LegacyMigrationResult(LegacyMigrationStatus.NotFound, 0, null, null, null);
+                return new LegacyMigrationResult(LegacyMigrationStatus.NoLegacyFile, 0, null, null, null);
             }
 
             // Nur das juengste lesbare Kandidat-Include importieren; bei
@@ -74,7 +74,7 @@ public sealed class UserConfigMigration : ILegacySettingsMigration
 
             WriteMarker(source: candidates[0], imported: 0);
             return new LegacyMigrationResult(
-                LegacyMigrationStatus.Invalid,
+                LegacyMigrationStatus.LegacyFileUnreadable,
                 0,
                 null,
                 candidates[0],
@@ -83,7 +83,7 @@ public sealed class UserConfigMigration : ILegacySettingsMigration
         }
         catch (Exception ex) when (ex is IOException or UnauthorizedAccessException)
         {
-            return new LegacyMigrationResult(LegacyMigrationStatus.Error, 0, null, null, ex.Message);
+            return new LegacyMigrationResult(LegacyMigrationStatus.Failed, 0, null, null, ex.Message);
         }
     }
 
@@ -114,7 +114,7 @@ public sealed class UserConfigMigration : ILegacySettingsMigration
 
         WriteMarker(source, imported);
         return new LegacyMigrationResult(
-            LegacyMigrationStatus.Imported,
+            LegacyMigrationStatus.Migrated,
             imported,
             monitoringTouched,
             source,

@@ -39,4 +39,20 @@ public sealed partial class FileUpdateLog : IUpdateLog
             }
         }
     }
+
+    private void Write(string level, string message)
+    {
+        try
+        {
+            lock (_gate)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(_path)!);
+                File.AppendAllText(_path, $"{DateTimeOffset.Now:yyyy-MM-dd HH:mm:ss zzz} [{level}] {message}{Environment.NewLine}");
+            }
+        }
+        catch (Exception e) when (e is IOException or UnauthorizedAccessException)
+        {
+            // Ein nicht schreibbares Log darf die Updatepruefung nicht scheitern lassen.
+        }
+    }
 }
