@@ -1,5 +1,4 @@
 using Microsoft.Extensions.Time.Testing;
-using Microsoft.Win32;
 using WindowsRegistry;
 using WinPrivacyManager.Application.Licensing;
 using WinPrivacyManager.Infrastructure.Licensing;
@@ -12,12 +11,7 @@ public sealed class LicenseTests : IAsyncDisposable
 
     private readonly FakeTimeProvider _time = new(Now);
     private readonly HubHost _hub = new(("TRIAL-1", "trialexpired"));
-    private readonly InMemoryRegistry _registry = new();
-
-    public LicenseTests()
-    {
-        _registry.SetValue(RegistryMachineIdProvider.KeyPath, RegistryMachineIdProvider.ValueName, "5f1c0e1e-0000-4000-8000-000000000001", RegistryValueKind.String);
-    }
+    private readonly InMemoryRegistry _registry = TestRegistry.WithWindows();
 
     public ValueTask DisposeAsync() => _hub.DisposeAsync();
 
