@@ -56,9 +56,9 @@ public sealed partial class InfoViewModel : ObservableObject
 
         return display.Kind switch
         {
-            LicenseInfoDisplayKind.Active when display.ValidUntilLocal is { } until => string.Format(
+            LicenseInfoDisplayKind.ValidUntil when display.ValidUntilLocal is { } until => string.Format(
                 CultureInfo.CurrentCulture, UiTexts.InfoLicenseValidUntil, until),
-            LicenseInfoDisplayKind.Active or LicenseInfoDisplayKind.Permanent => UiTexts.InfoLicenseValid,
+            LicenseInfoDisplayKind.ValidUntil or LicenseInfoDisplayKind.Valid => UiTexts.InfoLicenseValid,
             LicenseInfoDisplayKind.Invalid => UiTexts.InfoLicenseInvalid,
             _ => UiTexts.InfoLicenseNotActivated,
         };

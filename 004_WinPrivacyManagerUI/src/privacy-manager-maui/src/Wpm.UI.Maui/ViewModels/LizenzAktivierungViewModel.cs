@@ -185,13 +185,13 @@ public sealed partial class LizenzAktivierungViewModel : ObservableObject
                 CanProceed = true;
                 _footer.Refresh();
                 break;
-            case ActivationKind.InvalidSerial:
+            case ActivationKind.Rejected:
                 _dialogs.ShowError(UiTexts.ActivationInvalidTitle, UiTexts.ActivationInvalidText);
                 break;
             case ActivationKind.Offline:
                 _dialogs.ShowError(UiTexts.ActivationInvalidTitle, UiTexts.ActivationOfflineText);
                 break;
-            case ActivationKind.LicenseNotConfigured:
+            case ActivationKind.NotConfigured:
                 _dialogs.ShowWarning(UiTexts.AppTitle, UiTexts.StartupLicenseNotConfigured);
                 break;
             default:

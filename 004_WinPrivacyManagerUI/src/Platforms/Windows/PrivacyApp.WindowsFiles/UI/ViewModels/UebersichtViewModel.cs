@@ -85,7 +85,7 @@ public sealed partial class UebersichtViewModel : ObservableObject
     {
         try
         {
-            await _dashboard.RefreshAsync();
+            await _dashboard.RefreshAsync(false);
         }
         catch (Exception ex) when (ex is not OperationCanceledException)
         {
@@ -114,7 +114,7 @@ public sealed partial class UebersichtViewModel : ObservableObject
             OptimizeResult result = await Task.Run(_optimize.Execute).ConfigureAwait(true);
             // Den Tweak-Zustand unabhängig von der Meldung nachziehen – so zeigt die
             // Seite sofort, was geschrieben wurde, und das Ergebnis wird verlässlich angezeigt.
-            await _dashboard.RefreshAsync(forceRefresh: true).ConfigureAwait(true);
+            await _dashboard.RefreshAsync(rebuildTree: true).ConfigureAwait(true);
 
             if (!result.IsEmpty)
             {
