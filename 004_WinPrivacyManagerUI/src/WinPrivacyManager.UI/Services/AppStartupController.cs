@@ -73,7 +73,7 @@ public sealed class AppStartupController {
             window.Page = (Page) _services.GetService(typeof(AppShell))!;
             _tray.Activate();
             if (result.StartInTray) {
-                _tray.HideToTray();
+                _tray.HideToTray(showBalloon: false);
             }
         } catch (Exception ex) {
             System.Diagnostics.Trace.WriteLine($"[AppStartupController] Start fehlgeschlagen: {ex}");
