@@ -47,8 +47,8 @@ public static class LicenseHubApp
         return app;
     }
 
-    /// <summary>The fields of a validation request that the hub reads.</summary>
-    public sealed record ValidateRequest(string? Serial, string? MachineId, string? ProductName, int ClientMajorVersion, bool Activate);
+    /// <summary>The field of a validation request that the hub reads.</summary>
+    public sealed record ValidateRequest(string? Serial);
 }
 
 /// <summary>The error reports the hub accepted.</summary>

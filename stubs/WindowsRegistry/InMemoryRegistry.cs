@@ -36,8 +36,7 @@ public sealed class InMemoryRegistry : IRegistryAccess
         var stored = kind switch
         {
             RegistryValueKind.DWord => Convert.ToInt32(value, CultureInfo.InvariantCulture),
-            RegistryValueKind.QWord => Convert.ToInt64(value, CultureInfo.InvariantCulture),
-            RegistryValueKind.String or RegistryValueKind.ExpandString => Convert.ToString(value, CultureInfo.InvariantCulture)!,
+            RegistryValueKind.String => Convert.ToString(value, CultureInfo.InvariantCulture)!,
             _ => value,
         };
 

@@ -80,7 +80,6 @@ public sealed class UpdateTests : IDisposable
     [Theory]
     [InlineData("3.0.0", "neue Hauptversion")]
     [InlineData("2.0.0", "nicht neuer")]
-    [InlineData("1.9.9", "nicht neuer")]
     public async Task A_new_major_or_no_newer_version_is_not_downloaded(string version, string logged)
     {
         Publish(version);

@@ -35,9 +35,5 @@ internal static class EmbeddedLicenseHubToken
         {
             return null;
         }
-        finally
-        {
-            CryptographicOperations.ZeroMemory(key);
-        }
     }
 }
