@@ -1,10 +1,8 @@
-using Microsoft.Maui.Controls.Xaml;
 using WinPrivacyManager.UI.Pages;
 using WinPrivacyManager.UI.Services;
 
 namespace WinPrivacyManager.UI;
 
-[XamlProcessing(XamlInflator.SourceGen)]
 public partial class App : Microsoft.Maui.Controls.Application {
     private readonly System.IServiceProvider _services;
 

@@ -151,7 +151,7 @@ public static class MauiProgram
         titleBar.ButtonInactiveBackgroundColor = navBg;
         titleBar.ButtonInactiveForegroundColor = navInactive;
 
-        var navBrush = new SolidColorBrush(navBg);
+        var navBrush = new Microsoft.UI.Xaml.Media.SolidColorBrush(navBg);
         switch (window.Content)
         {
             case Panel panel:
