@@ -69,10 +69,26 @@ public sealed class TweakTests
         Assert.True(executor.IsActive(accountInfo));
 
         var target = toasts.Targets[0];
-        registry.SetValue(target.KeyPath, target.ValueName, "1", RegistryValueKind.String);
-        Assert.True(executor.IsActive(toasts));
-        registry.SetValue(target.KeyPath, target.ValueName, 0, RegistryValueKind.DWord);
+        registry.SetValue(target.KeyPath, target.ValueName, "0", RegistryValueKind.String);
+        Assert.True(executor.IsActive(toasts)); // notifications off
+        registry.SetValue(target.KeyPath, target.ValueName, 1, RegistryValueKind.DWord);
         Assert.False(executor.IsActive(toasts));
+    }
+
+    [Fact]
+    public void Flags_are_written_as_DWords_and_Edge_policies_under_the_Edge_policy_key()
+    {
+        const string EdgePolicyKey = @"HKEY_LOCAL_MACHINE\Software\Policies\Microsoft\Edge";
+        var registry = new InMemoryRegistry();
+        var executor = new TweakExecutor(registry);
+        var (installedApps, wifi) = (Tweak("InstalledApps").Targets[0], Tweak("DisableWiFi").Targets[0]);
+
+        Assert.All(new[] { "InstalledApps", "DisableWiFi", "DisableSync", "EdgeBackground" }, id => Assert.True(executor.Apply(Tweak(id))));
+
+        Assert.Equal(0, registry.GetValue(installedApps.KeyPath, installedApps.ValueName));
+        Assert.Equal(0, registry.GetValue(wifi.KeyPath, wifi.ValueName));
+        Assert.Equal(1, registry.GetValue(EdgePolicyKey, "SyncDisabled"));
+        Assert.Equal(0, registry.GetValue(EdgePolicyKey, "BackgroundModeEnabled"));
     }
 
     [Fact]

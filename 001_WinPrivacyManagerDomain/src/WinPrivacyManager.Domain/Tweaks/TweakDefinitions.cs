@@ -38,7 +38,7 @@ namespace WinPrivacyManager.Domain.Tweaks
                 new[] {
                     new RegistryTarget(
                         @"HKEY_CURRENT_USER\Software\Microsoft\Windows\CurrentVersion\PushNotifications",
-                        "ToastEnabled", RegistryValueKind.DWord, 1, 0, RevertMode.SetDefault)
+                        "ToastEnabled", RegistryValueKind.DWord, 0, 1, RevertMode.SetDefault)
                 },
                 TweakAvailability.Always),
             new PrivacyTweak("BackgroundApps",
@@ -362,7 +362,7 @@ namespace WinPrivacyManager.Domain.Tweaks
                 false,
                 new[] {
                     new RegistryTarget(
-                        @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\EdgeUpdate",
+                        @"HKEY_LOCAL_MACHINE\Software\Policies\Microsoft\Edge",
                         "SyncDisabled", RegistryValueKind.DWord, 1, 0, RevertMode.SetDefault)
                 },
                 TweakAvailability.Always),
@@ -373,7 +373,7 @@ namespace WinPrivacyManager.Domain.Tweaks
                 false,
                 new[] {
                     new RegistryTarget(
-                        @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\EdgeUpdate",
+                        @"HKEY_LOCAL_MACHINE\Software\Policies\Microsoft\Edge",
                         "BackgroundModeEnabled", RegistryValueKind.DWord, 0, 1, RevertMode.SetDefault)
                 },
                 TweakAvailability.Always),
@@ -566,7 +566,7 @@ namespace WinPrivacyManager.Domain.Tweaks
                 new[] {
                     new RegistryTarget(
                         @"HKEY_LOCAL_MACHINE\Software\Microsoft\WcmSvc\wifinetworkmanager\config",
-                        "AutoConnectAllowedOEM", RegistryValueKind.String, 0, 1, RevertMode.SetDefault)
+                        "AutoConnectAllowedOEM", RegistryValueKind.DWord, 0, 1, RevertMode.SetDefault)
                 },
                 TweakAvailability.Always),
             new PrivacyTweak("GetMoreOutOfWindows",
@@ -611,7 +611,7 @@ namespace WinPrivacyManager.Domain.Tweaks
                 new[] {
                     new RegistryTarget(
                         @"HKEY_CURRENT_USER\Software\Microsoft\Windows\CurrentVersion\ContentDeliveryManager",
-                        "SilentInstalledAppsEnabled", RegistryValueKind.String, 0, 1, RevertMode.SetDefault)
+                        "SilentInstalledAppsEnabled", RegistryValueKind.DWord, 0, 1, RevertMode.SetDefault)
                 },
                 TweakAvailability.Always),
             new PrivacyTweak("InventoryCollector",
