@@ -149,7 +149,7 @@ public sealed class UiTests : IAsyncDisposable
     {
         var list = new EinstellungenListeViewModel(_host);
         list.Initialize("Aktiv", [Tweak("AccountInfo")]);
-        Assert.Equal([new SettingsListItem(Tweak("AccountInfo").Identifier, Tweak("AccountInfo").Info)], list.Items);
+        Assert.Equal([new SettingsListItem(Tweak("AccountInfo").Title, Tweak("AccountInfo").Info)], list.Items);
         Assert.False(list.IsEmpty);
 
         list.Initialize("Leer", []);

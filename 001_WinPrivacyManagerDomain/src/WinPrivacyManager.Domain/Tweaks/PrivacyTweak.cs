@@ -5,7 +5,7 @@ namespace WinPrivacyManager.Domain.Tweaks;
 /// </summary>
 /// <param name="Id">Stable id of the setting, also its storage key.</param>
 /// <param name="Group">Group header the setting belongs to.</param>
-/// <param name="Identifier">Display title of the setting.</param>
+/// <param name="Title">Display title of the setting.</param>
 /// <param name="Info">Description of the setting.</param>
 /// <param name="IsRecommended">Whether the setting is applied when optimizing.</param>
 /// <param name="Targets">Registry values that make up the setting.</param>
@@ -13,7 +13,7 @@ namespace WinPrivacyManager.Domain.Tweaks;
 public sealed record PrivacyTweak(
     string Id,
     string Group,
-    string Identifier,
+    string Title,
     string Info,
     bool IsRecommended,
     IReadOnlyList<RegistryTarget> Targets,

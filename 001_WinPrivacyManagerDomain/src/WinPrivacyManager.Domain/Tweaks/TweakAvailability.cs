@@ -21,10 +21,10 @@ public sealed record TweakAvailability(
         if (MinBuild is { } minBuild && version.Build < minBuild)
             return false;
 
-        if (RequiredReleaseId is { } reqRid && version.ReleaseId != reqRid)
+        if (RequiredReleaseId is { } requiredReleaseId && version.ReleaseId != requiredReleaseId)
             return false;
 
-        if (ExcludedReleaseId is { } excRid && version.ReleaseId == excRid)
+        if (ExcludedReleaseId is { } excludedReleaseId && version.ReleaseId == excludedReleaseId)
             return false;
 
         return true;

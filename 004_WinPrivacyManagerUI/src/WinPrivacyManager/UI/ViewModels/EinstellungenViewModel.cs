@@ -159,7 +159,7 @@ public sealed partial class EinstellungenViewModel : ObservableObject
                     string.Format(
                         System.Globalization.CultureInfo.CurrentCulture,
                         UiTexts.SettingsApplyError,
-                        issue.Tweak.Identifier,
+                        issue.Tweak.Title,
                         issue.Error));
             }
 

@@ -20,7 +20,7 @@ public sealed partial class ResultRowViewModel : ObservableObject
 
     public TweakOperationResult Result { get; }
 
-    public string Title => Result.Tweak.Identifier;
+    public string Title => Result.Tweak.Title;
 
     public string Info => Result.Tweak.Info;
 

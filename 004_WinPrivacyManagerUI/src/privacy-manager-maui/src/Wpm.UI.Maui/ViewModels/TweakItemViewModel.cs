@@ -28,7 +28,7 @@ public sealed partial class TweakItemViewModel : ObservableObject
     /// <summary>
     /// Anzeigename des Tweaks.
     /// </summary>
-    public string Title => Tweak.Identifier;
+    public string Title => Tweak.Title;
 
     /// <summary>
     /// Beschreibung aus dem Katalog.

@@ -31,7 +31,7 @@ public sealed partial class EinstellungenListeViewModel : ObservableObject
         ArgumentNullException.ThrowIfNull(tweaks);
 
         Title = title;
-        Items = tweaks.Select(static t => new SettingsListItem(t.Identifier, t.Info)).ToArray();
+        Items = tweaks.Select(static t => new SettingsListItem(t.Title, t.Info)).ToArray();
         OnPropertyChanged(nameof(Items));
         OnPropertyChanged(nameof(IsEmpty));
     }
