@@ -1,12 +1,12 @@
 namespace WinPrivacyManager.Application.Licensing;
 
-/// <summary>The license state machine of WP-016 (spec 6.10.2): startup check with the
+/// <summary>The license state machine: startup check with the
 /// 14-day offline grace, activation, info, serial reset. Pure application logic — all
 /// I/O is behind <see cref="ILicenseHubClient"/> and <see cref="ILicenseRecordStore"/> and
 /// time derives from <see cref="TimeProvider"/>.</summary>
 public sealed class LicenseService : ILicenseService
 {
-    /// <summary>The offline grace derived from the last successful validation (spec 7).</summary>
+    /// <summary>The offline grace derived from the last successful validation.</summary>
     public static readonly TimeSpan OfflineGracePeriod = TimeSpan.FromDays(14);
 
     // Small tolerance for local clock jitter in the other direction (a slightly "negative"

@@ -30,7 +30,7 @@ public sealed class SessionEndTracker
                 break;
 
             case WmEndSession:
-                _sessionEnding = (nuint)wParam != 0;
+                _sessionEnding = wParam != 0;
                 break;
         }
     }

@@ -19,14 +19,14 @@ public sealed class PreferredTweaksMonitor : IDisposable
     /// <summary>Prüftakt.</summary>
     public static readonly TimeSpan Interval = TimeSpan.FromSeconds(60);
 
-    private readonly global::System.TimeProvider _timeProvider;
+    private readonly TimeProvider _timeProvider;
     private readonly TweakExecutor _executor;
     private readonly PreferredTweakService _preferred;
     private readonly IMonitoringPreferenceStore _preferences;
     private readonly WindowsVersionProvider _versionProvider;
     private readonly Lock _lock = new();
     private readonly Lock _reportLock = new();
-    private global::System.Threading.ITimer? _timer;
+    private ITimer? _timer;
     private WindowsVersionInfo? _version;
     private int _running;
 
@@ -44,7 +44,7 @@ public sealed class PreferredTweaksMonitor : IDisposable
     /// <param name="preferences">Überwachungsschalter.</param>
     /// <param name="versionProvider">Windows-Version.</param>
     public PreferredTweaksMonitor(
-        global::System.TimeProvider timeProvider,
+        TimeProvider timeProvider,
         TweakExecutor executor,
         PreferredTweakService preferred,
         IMonitoringPreferenceStore preferences,

@@ -1,3 +1,4 @@
+using System.Globalization;
 using Microsoft.Win32;
 using WinPrivacyManager.Domain.Registry;
 using WinPrivacyManager.Domain.Tweaks;
@@ -138,7 +139,7 @@ public sealed class TweakExecutor
             return actual is string actualText && string.Equals(text, actualText, StringComparison.Ordinal);
         }
 
-        var expected = Convert.ToInt32(desired, global::System.Globalization.CultureInfo.InvariantCulture);
+        var expected = Convert.ToInt32(desired, CultureInfo.InvariantCulture);
         return int.TryParse(actual.ToString(), out var value) && expected == value;
     }
 
@@ -147,7 +148,7 @@ public sealed class TweakExecutor
         try
         {
             var writable = target.Kind == RegistryValueKind.String && value is not string
-                ? Convert.ToString(value, global::System.Globalization.CultureInfo.InvariantCulture) ?? string.Empty
+                ? Convert.ToString(value, CultureInfo.InvariantCulture) ?? string.Empty
                 : value;
 
             _registry.SetValue(target.KeyPath, target.ValueName, writable, target.Kind);

@@ -14,14 +14,14 @@ public sealed record TweakOperationResult(
 	public bool Succeeded => Error is null && ExecutorSucceeded;
 }
 
-/// <summary>Outcome of <see cref="ApplyUseCase"/>: one entry per requested tweak, in input order.</summary>
+/// <summary>Outcome of <see cref="ApplyTweaksUseCase"/>: one entry per requested tweak, in input order.</summary>
 public sealed record ApplyResult(IReadOnlyList<TweakOperationResult> Items)
 {
 	/// <summary>Entries that did not succeed.</summary>
 	public IEnumerable<TweakOperationResult> Failed => Items.Where(i => !i.Succeeded);
 }
 
-/// <summary>Outcome of <see cref="OptimizeUseCase"/>: one entry per safe toggle that ran.</summary>
+/// <summary>Outcome of <see cref="OptimizeTweaksUseCase"/>: one entry per safe toggle that ran.</summary>
 public sealed record OptimizeResult(IReadOnlyList<TweakOperationResult> Items)
 {
 	/// <summary>True when no safe toggle was needed at all.</summary>

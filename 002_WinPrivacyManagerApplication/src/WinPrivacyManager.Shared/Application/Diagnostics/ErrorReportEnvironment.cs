@@ -2,7 +2,7 @@ using System.Reflection;
 
 namespace WinPrivacyManager.Application.Diagnostics;
 
-/// <summary>The identifying local context the text sanitizing removes (spec 6.10.2).
+/// <summary>The identifying local context the text sanitizing removes.
 /// <see cref="SensitiveValues"/> are values literally supplied by the
 /// environment (user name, machine name, profile path), not magic literals.</summary>
 public sealed record ErrorReportEnvironment(

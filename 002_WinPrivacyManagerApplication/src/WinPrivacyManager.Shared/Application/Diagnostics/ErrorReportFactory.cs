@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 
 namespace WinPrivacyManager.Application.Diagnostics;
 
-/// <summary>Pure mapping Exception → <see cref="ErrorReport"/> (spec 6.10.2): truncation
+/// <summary>Pure mapping Exception → <see cref="ErrorReport"/>: truncation
 /// within the server limits (message 4000 / details 30000 / context 200 / version 50),
 /// UTC timestamp, and the sanitizing of all free-form values the factory itself writes.</summary>
 public static partial class ErrorReportFactory

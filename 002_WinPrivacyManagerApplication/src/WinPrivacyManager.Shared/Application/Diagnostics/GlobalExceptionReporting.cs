@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 
 namespace WinPrivacyManager.Application.Diagnostics;
 
-/// <summary>Attaches the non-UI global handlers of WP-017 (spec 6.10.2 backlog:
+/// <summary>Attaches the non-UI global handlers (
 /// AppDomain.UnhandledException, TaskScheduler.UnobservedTaskException) and forwards
 /// their exceptions to the injected <see cref="IErrorReporter"/>.</summary>
 public sealed class GlobalExceptionReporting : IDisposable

@@ -1,6 +1,6 @@
 namespace WinPrivacyManager.Application.Diagnostics;
 
-/// <summary>Local queue + hub error reporting (WP-017, spec 6.10.2).</summary>
+/// <summary>Local queue + hub error reporting.</summary>
 public interface IErrorReporter
 {
     /// <summary>Fire-and-forget wrapper around <see cref="ReportAsync"/>.</summary>

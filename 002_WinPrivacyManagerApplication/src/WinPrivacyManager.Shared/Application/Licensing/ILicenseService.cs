@@ -1,6 +1,6 @@
 namespace WinPrivacyManager.Application.Licensing;
 
-/// <summary>The license state machine (spec 6.10.2): startup check with 14-day offline
+/// <summary>The license state machine: startup check with 14-day offline
 /// grace, activation, info, serial reset.</summary>
 public interface ILicenseService
 {

@@ -1,6 +1,6 @@
 namespace WinPrivacyManager.Application.Licensing;
 
-/// <summary>Persisted state of the single local license. Spec 6.10.2.</summary>
+/// <summary>Persisted state of the single local license.</summary>
 public sealed record LicenseRecord(
     string Serial,
     string LicenseType,

@@ -15,8 +15,7 @@ public sealed class OptimizeTweaksUseCase
 
 	public OptimizeResult Execute()
 	{
-		AnalysisResult analysis = _analyze.Execute();
-		return Execute(analysis);
+		return Execute(_analyze.Execute());
 	}
 
 	public OptimizeResult Execute(AnalysisResult analysis)
