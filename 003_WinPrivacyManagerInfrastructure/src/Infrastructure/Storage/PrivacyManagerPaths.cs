@@ -8,7 +8,7 @@ public sealed record PrivacyManagerPaths(string SettingsDirectory, string Legacy
     /// <summary>Ordnername unter LocalAppData.</summary>
     public const string ProductFolderName = "Cyralin Privacy Manager";
 
-    /// <summary>Produktiver Default {LocalAppData}\Toolstone Privacy Manager\Settings.</summary>
+    /// <summary>Produktiver Default {LocalAppData}\Cyralin Privacy Manager\Settings.</summary>
     public static PrivacyManagerPaths CreateDefault()
     {
         string local = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);

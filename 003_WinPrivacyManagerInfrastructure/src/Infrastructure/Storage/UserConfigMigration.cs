@@ -50,7 +50,7 @@ public sealed class UserConfigMigration : ILegacySettingsMigration
                 return new LegacyMigrationResult(LegacyMigrationStatus.NoLegacyFile, 0, null, null, null);
             }
 
-            // Nur das juengste lesbare Kandidat-Include importieren; bei
+            // Nur die juengste lesbare user.config importieren; bei
             // fehlerhaften Quellen wird der zuletzt aufgetretene Lesefehlertext berichtet.
             string? readError = null;
             foreach (string candidate in candidates)
@@ -127,7 +127,7 @@ public sealed class UserConfigMigration : ILegacySettingsMigration
             new Marker(_timeProvider.GetUtcNow(), source, imported));
 
     /// <summary>
-    /// Alle vorhandenen Include-Dateien, absteigend nach
+    /// Alle vorhandenen user.config-Dateien, absteigend nach
     /// letzter Schreibzeit, Dateiname als deterministischer Tie-Breaker.
     /// Ein unlesbares Verzeichnis unterdrueckt bereits gefundene und kommende
     /// Kandidaten nicht.
@@ -214,10 +214,10 @@ public sealed class UserConfigMigration : ILegacySettingsMigration
                 case "Preferred":
                     foreach (XElement item in value.Descendants().Where(e => e.Name.LocalName == "string"))
                     {
-                        string scope = item.Value;
-                        if (!string.IsNullOrWhiteSpace(scope) && !preferred.Contains(scope, StringComparer.Ordinal))
+                        string key = item.Value;
+                        if (!string.IsNullOrWhiteSpace(key) && !preferred.Contains(key, StringComparer.Ordinal))
                         {
-                            preferred.Add(scope);
+                            preferred.Add(key);
                         }
                     }
 

@@ -9,7 +9,7 @@ namespace WinPrivacyManager.Infrastructure.Updates;
 /// Ein Exception-Eintrag geht zusaetzlich an den <see cref="IErrorReporter"/>; dessen
 /// Fehler werden verschluckt, damit die Updatepruefung nie daran scheitert.
 /// </summary>
-public sealed partial class FileUpdateLog : IUpdateLog
+public sealed class FileUpdateLog : IUpdateLog
 {
     private readonly string _path;
     private readonly IErrorReporter _reporter;
