@@ -33,17 +33,17 @@ public partial class AppShell : MauiShell
 
     private async void OnNavOverviewTapped(object? sender, EventArgs e)
     {
-        await NavigateToSectionAsync("uebersicht");
+        await NavigateToSectionAsync(AppRoutes.Overview);
     }
 
     private async void OnNavSettingsTapped(object? sender, EventArgs e)
     {
-        await NavigateToSectionAsync("einstellungen");
+        await NavigateToSectionAsync(AppRoutes.Settings);
     }
 
     private async void OnNavInfoTapped(object? sender, EventArgs e)
     {
-        await NavigateToSectionAsync("info");
+        await NavigateToSectionAsync(AppRoutes.Info);
     }
 
     private async Task NavigateToSectionAsync(string route)
@@ -60,10 +60,10 @@ public partial class AppShell : MauiShell
 
     private void UpdateSidebarSelection()
     {
-        var route = CurrentItem?.Route ?? "uebersicht";
-        NavOverview.IsSelected = route == "uebersicht";
-        NavSettings.IsSelected = route == "einstellungen";
-        NavInfo.IsSelected = route == "info";
+        var route = CurrentItem?.Route ?? AppRoutes.Overview;
+        NavOverview.IsSelected = route == AppRoutes.Overview;
+        NavSettings.IsSelected = route == AppRoutes.Settings;
+        NavInfo.IsSelected = route == AppRoutes.Info;
     }
 
     // Skaliert die Nav-Einträge so, dass sie zusammen mit Kopf und Lizenz-Fußleiste in

@@ -168,7 +168,7 @@ public static class MauiProgram
 
     private static Windows.UI.Color ResourceColor(string key)
     {
-        var color = (global::Microsoft.Maui.Graphics.Color)global::Microsoft.Maui.Controls.Application.Current!
+        var color = (Microsoft.Maui.Graphics.Color)Microsoft.Maui.Controls.Application.Current!
             .Resources[key]!;
         return color.ToWindowsColor();
     }

@@ -1,7 +1,7 @@
 namespace WinPrivacyManager.UI.Localization;
 
 /// <summary>
-/// German UI texts as one central definition: the views and view models of PrivacyManager.UI read
+/// German UI texts as one central definition: the views and view models of WinPrivacyManager.UI read
 /// their strings from here, so the texts are defined exactly once and stay serviceable in one place.
 /// </summary>
 /// <remarks>

@@ -1,18 +1,19 @@
 using Microsoft.Maui.Controls.Xaml;
+using WinPrivacyManager.UI.ViewModels;
 
 namespace WinPrivacyManager.UI.Pages
 {
-    [global::Microsoft.Maui.Controls.Xaml.XamlCompilationAttribute(global::Microsoft.Maui.Controls.Xaml.XamlCompilationOptions.Compile)]
-    public partial class EulaPage : global::Microsoft.Maui.Controls.ContentPage
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class EulaPage : ContentPage
     {
-        public EulaPage(global::WinPrivacyManager.UI.ViewModels.EulaViewModel viewModel)
+        public EulaPage(EulaViewModel viewModel)
         {
-            global::System.ArgumentNullException.ThrowIfNull(viewModel);
+            ArgumentNullException.ThrowIfNull(viewModel);
             InitializeComponent();
-            this.BindingContext = viewModel;
+            BindingContext = viewModel;
             ViewModel = viewModel;
         }
-        public global::WinPrivacyManager.UI.ViewModels.EulaViewModel ViewModel { get; }
+        public EulaViewModel ViewModel { get; }
         protected override void OnAppearing()
         {
             base.OnAppearing();

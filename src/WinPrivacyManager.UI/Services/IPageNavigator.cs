@@ -12,7 +12,7 @@ namespace WinPrivacyManager.UI.Services;
 /// </remarks>
 public interface IPageNavigator
 {
-    /// <summary>Switches to the section with the specified route (<see cref="ShellRoutes"/>).</summary>
+    /// <summary>Switches to the section with the specified route (<see cref="AppRoutes"/>).</summary>
     Task GoToSectionAsync(string route);
 
     /// <summary>Pushes a focused full-page flow over the running shell.</summary>

@@ -9,7 +9,7 @@ namespace WinPrivacyManager.UI.Services;
 /// </summary>
 public interface IViewNavigation
 {
-    /// <summary>Switches to the section with the specified route (<see cref="ShellRoutes"/>).</summary>
+    /// <summary>Switches to the section with the specified route (<see cref="AppRoutes"/>).</summary>
     Task GoToSectionAsync(string route);
 
     /// <summary>Shows the settings list with the given tweaks.</summary>

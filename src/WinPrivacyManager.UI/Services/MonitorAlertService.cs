@@ -50,7 +50,7 @@ public sealed class MonitorAlertService(
         try {
             if (_dialogs.AskYesNo(UiTexts.MonitorDeviationTitle, UiTexts.MonitorDeviationText)) {
                 _tray.RestoreFromTray();
-                await _navigator.GoToSectionAsync("einstellungen").ConfigureAwait(true);
+                await _navigator.GoToSectionAsync(AppRoutes.Settings).ConfigureAwait(true);
                 _preferences.SetCheckChanges(true);
             }
         } catch (Exception ex) {

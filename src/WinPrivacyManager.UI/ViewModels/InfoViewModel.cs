@@ -86,10 +86,10 @@ public sealed partial class InfoViewModel : ObservableObject
     private Task ShowEulaAsync() => _navigation.ShowEulaAsync();
 
     [RelayCommand]
-    private void OpenPrivacy() => _browser.Open("https://vendor.example/datenschutz/");
+    private void OpenPrivacy() => _browser.Open(AppLinks.Privacy);
 
     [RelayCommand]
-    private void OpenContact() => _browser.Open("https://vendor.example/contact/");
+    private void OpenContact() => _browser.Open(AppLinks.Contact);
 
     [RelayCommand]
     private async Task ActivateAsync()

@@ -156,7 +156,7 @@ public sealed partial class LizenzAktivierungViewModel : ObservableObject
     [RelayCommand]
     private void Purchase()
     {
-        _browser.Open("https://vendor.example/privacy-manager/kaufen");
+        _browser.Open(AppLinks.Purchase);
     }
 
     /// <summary>

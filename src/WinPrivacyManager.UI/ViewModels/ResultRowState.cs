@@ -1,5 +1,3 @@
-using CommunityToolkit.Mvvm.ComponentModel;
-
 namespace WinPrivacyManager.UI.ViewModels;
 
 /// <summary>Display state of a single row in the result view.</summary>
