@@ -4,10 +4,10 @@ using WinPrivacyManager.UI.Services;
 namespace WinPrivacyManager.UI;
 
 public partial class App : Microsoft.Maui.Controls.Application {
-    private readonly System.IServiceProvider _services;
+    private readonly IServiceProvider _services;
 
-    public App(System.IServiceProvider services) {
-        System.ArgumentNullException.ThrowIfNull(services);
+    public App(IServiceProvider services) {
+        ArgumentNullException.ThrowIfNull(services);
         _services = services;
         InitializeComponent();
     }
@@ -22,7 +22,7 @@ public partial class App : Microsoft.Maui.Controls.Application {
             MinimumHeight = 620,
         };
 
-        System.EventHandler? onLoaded = null;
+        EventHandler? onLoaded = null;
         onLoaded = async (_, _) =>
         {
             startupPage.Loaded -= onLoaded;
