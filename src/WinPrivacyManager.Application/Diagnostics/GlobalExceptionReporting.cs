@@ -2,8 +2,8 @@ using System.Threading.Tasks;
 
 namespace WinPrivacyManager.Application.Diagnostics;
 
-/// <summary>Attaches the non-UI global handlers (
-/// AppDomain.UnhandledException, TaskScheduler.UnobservedTaskException) and forwards
+/// <summary>Attaches the non-UI global handlers
+/// (AppDomain.UnhandledException, TaskScheduler.UnobservedTaskException) and forwards
 /// their exceptions to the injected <see cref="IErrorReporter"/>.</summary>
 public sealed class GlobalExceptionReporting : IDisposable
 {
