@@ -16,6 +16,7 @@ public sealed class SparkleUpdateEngine : IUpdateEngine, IDisposable
 {
     private readonly SparkleUpdater _sparkle;
     private Func<string, bool> _shouldDownload = static _ => false;
+    private CancellationToken _cancellationToken;
 
     /// <summary>
     /// Baut den produktiven Feed aus der laufenden Produktversion (→
@@ -40,9 +41,11 @@ public sealed class SparkleUpdateEngine : IUpdateEngine, IDisposable
 
         _sparkle.UpdateDetectedAsync += async (_, args) =>
         {
-            // Keine Standard-UI der Lib: heruntergeladen wird nur, wenn der Aufrufer zustimmt.
+            // Keine Standard-UI der Lib: heruntergeladen wird nur, wenn der Aufrufer zustimmt
+            // und den Check nicht abgebrochen hat.
             args.NextAction = NextUpdateAction.ProhibitUpdate;
             if (args.LatestVersion?.Version is { } offered &&
+                !_cancellationToken.IsCancellationRequested &&
                 _shouldDownload(offered))
             {
                 await _sparkle.InitAndBeginDownload(args.LatestVersion).ConfigureAwait(false);
@@ -83,7 +86,9 @@ public sealed class SparkleUpdateEngine : IUpdateEngine, IDisposable
     public async Task CheckAsync(Func<string, bool> shouldDownload, CancellationToken cancellationToken)
     {
         ArgumentNullException.ThrowIfNull(shouldDownload);
+        cancellationToken.ThrowIfCancellationRequested();
         _shouldDownload = shouldDownload;
+        _cancellationToken = cancellationToken;
         await _sparkle.StartLoop(runImmediately: true, ignoreFirst: true).ConfigureAwait(false);
     }
 
